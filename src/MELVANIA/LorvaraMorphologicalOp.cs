@@ -95,7 +95,7 @@ namespace MELVANIA
             ho_ImageMin.Dispose();
             // The mask sizes arrive as HTuple through implicit int conversion, so the grown sizes
             // from grayErosionShape pass through unchanged.
-            HOperatorSet.GrayErosionShape(temp, out ho_ImageMin, hv_maskWidthx, hv_maskwithy, hv_morphooooo);
+            HOperatorSet.GrayErosionShape(temp, out ho_ImageMin, hv_maskwithy, hv_maskWidthx, hv_morphooooo);
 
             backGround.Dispose();
             temp.Dispose();
@@ -147,7 +147,7 @@ namespace MELVANIA
 
             // There is no ReduceDomain here, so the operator uses whatever domain ho_image already
             // carries.
-            HOperatorSet.GrayErosionShape(ho_image, out ho_ImageMin, hv_maskWidthx, hv_maskwithy, hv_morphooooo);
+            HOperatorSet.GrayErosionShape(ho_image, out ho_ImageMin, hv_maskwithy, hv_maskWidthx, hv_morphooooo);
 
             backGround.Dispose();
             temp.Dispose();
@@ -245,7 +245,7 @@ namespace MELVANIA
             ho_ImageMin.Dispose();
             // Erosion and dilation use the same mask size and shape, so the result never exceeds
             // the input gray value at any pixel of the domain.
-            HOperatorSet.GrayOpeningShape(temp, out ho_ImageMin, hv_maskWidthx, hv_maskwithy, hv_morphooooo);
+            HOperatorSet.GrayOpeningShape(temp, out ho_ImageMin, hv_maskwithy, hv_maskWidthx, hv_morphooooo);
 
             backGround.Dispose();
             temp.Dispose();
@@ -294,7 +294,7 @@ namespace MELVANIA
             temp.Dispose();
             ho_ImageMin.Dispose();
 
-            HOperatorSet.GrayOpeningShape(ho_image, out ho_ImageMin, hv_maskWidthx, hv_maskwithy, hv_morphooooo);
+            HOperatorSet.GrayOpeningShape(ho_image, out ho_ImageMin, hv_maskwithy, hv_maskWidthx, hv_morphooooo);
 
             backGround.Dispose();
             temp.Dispose();
@@ -364,7 +364,7 @@ namespace MELVANIA
             ho_ImageMin.Dispose();
             // Closing never lowers a gray value: every output pixel in the domain is at least its
             // input value.
-            HOperatorSet.GrayClosingShape(temp, out ho_ImageMin, hv_maskWidthx, hv_maskwithy, hv_morphooooo);
+            HOperatorSet.GrayClosingShape(temp, out ho_ImageMin, hv_maskwithy, hv_maskWidthx, hv_morphooooo);
 
             backGround.Dispose();
             temp.Dispose();
@@ -413,7 +413,7 @@ namespace MELVANIA
             temp.Dispose();
             ho_ImageMin.Dispose();
 
-            HOperatorSet.GrayClosingShape(ho_image, out ho_ImageMin, hv_maskWidthx, hv_maskwithy, hv_morphooooo);
+            HOperatorSet.GrayClosingShape(ho_image, out ho_ImageMin, hv_maskwithy, hv_maskWidthx, hv_morphooooo);
 
             backGround.Dispose();
             temp.Dispose();
@@ -461,7 +461,7 @@ namespace MELVANIA
             ho_ImageMin.Dispose();
             // Each output pixel takes the maximum gray value under the mask, so bright areas grow
             // by about half the mask size on each side.
-            HOperatorSet.GrayDilationShape(temp, out ho_ImageMin, hv_maskWidthx, hv_maskwithy, hv_morphooooo);
+            HOperatorSet.GrayDilationShape(temp, out ho_ImageMin, hv_maskwithy, hv_maskWidthx, hv_morphooooo);
 
             backGround.Dispose();
             temp.Dispose();
@@ -510,7 +510,7 @@ namespace MELVANIA
             temp.Dispose();
             ho_ImageMin.Dispose();
 
-            HOperatorSet.GrayDilationShape(ho_image, out ho_ImageMin, hv_maskWidthx, hv_maskwithy, hv_morphooooo);
+            HOperatorSet.GrayDilationShape(ho_image, out ho_ImageMin, hv_maskwithy, hv_maskWidthx, hv_morphooooo);
 
             backGround.Dispose();
             temp.Dispose();

@@ -117,7 +117,7 @@ namespace MELVANIA
         {
             HOperatorSet.GenEmptyObj(out reImage);
             reImage.Dispose();
-            SciMorphologicalOp sciMorphologicalOp = new SciMorphologicalOp();
+            LorvaraMorphologicalOp sciMorphologicalOp = new LorvaraMorphologicalOp();
             if (!this.ObjectValided(Image))
             {
                 return -2L;
@@ -129,10 +129,10 @@ namespace MELVANIA
                 switch (this.selectMorphologicN)
                 {
                     case 1:
-                        sciMorphologicalOp.grayErosionShape(this.mROIArray, Image, out reImage, this.KernelW, this.KernelH, this.KernelTypeN, this.IterNum);
+                        sciMorphologicalOp.grayDilationShape(this.mROIArray, Image, out reImage, this.KernelW, this.KernelH, this.KernelTypeN, this.IterNum);
                         break;
                     case 2:
-                        sciMorphologicalOp.grayDilationShape(this.mROIArray, Image, out reImage, this.KernelW, this.KernelH, this.KernelTypeN, this.IterNum);
+                        sciMorphologicalOp.grayErosionShape(this.mROIArray, Image, out reImage, this.KernelW, this.KernelH, this.KernelTypeN, this.IterNum);
                         break;
                     case 3:
                         sciMorphologicalOp.grayOpeningShape(this.mROIArray, Image, out reImage, this.KernelW, this.KernelH, this.KernelTypeN, this.IterNum);
