@@ -124,6 +124,7 @@ namespace MELVANIA
             }
             Tools tools = new Tools();
             HTuple hTuple = null;
+            long result = 0L;
             try
             {
                 switch (this.selectMorphologicN)
@@ -151,9 +152,10 @@ namespace MELVANIA
                 int num = hTuple[0].I;
                 string text = hTuple[1].S;
                 tools.ErrorLog(text);
+                result = -1L;
             }
             Image.Dispose();
-            return 0L;
+            return result;
         }
 
         public long setParams(HTuple mROIArrayIn, int MorphologicFuncN, int MorphologicKernelType, int MorphologicKernelW, int MorphologicKernelH, int iterNum)
@@ -331,7 +333,10 @@ namespace MELVANIA
             hObject.Dispose();
             hObject = this.hoImage.Clone();
             this.hoImage.Dispose();
-            this.Execute(hObject, out this.hoImage);
+            if (this.Execute(hObject, out this.hoImage) != 0L)
+            {
+                HOperatorSet.CopyImage(this.hoImageBackup, out this.hoImage);
+            }
             hObject.Dispose();
             this.showImg();
             axSciImageWndX1.SciDisplayImage(this.sciImage);

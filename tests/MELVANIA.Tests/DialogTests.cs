@@ -37,6 +37,30 @@ namespace MELVANIA.Tests
         }
 
         [Fact]
+        public void AFailedExecuteShowsTheOriginalImage()
+        {
+            using (SciMorphologicalOpDlg dialog = new SciMorphologicalOpDlg())
+            {
+                dialog.setParams(-1, 1, 0, 0, 3, 1);
+                int shown = -1;
+                dialog.Shown += (sender, e) =>
+                {
+                    try
+                    {
+                        Press(dialog, "执行");
+                        shown = Gray(dialog.hoImage, 5, 6);
+                    }
+                    catch (HalconException)
+                    {
+                    }
+                    Press(dialog, "确定");
+                };
+                Assert.Equal(0L, dialog.ShowDialog(MakeImage(10, 10, 5, 5, 200)));
+                Assert.Equal(100, shown);
+            }
+        }
+
+        [Fact]
         public void CancelReturnsMinusOneAndDropsTheRoi()
         {
             using (SciMorphologicalOpDlg dialog = new SciMorphologicalOpDlg())

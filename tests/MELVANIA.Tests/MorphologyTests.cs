@@ -119,7 +119,7 @@ namespace MELVANIA.Tests
                 using (SciMorphologicalOpDlg dialog = new SciMorphologicalOpDlg())
                 {
                     dialog.setParams(-1, 2, 0, 0, 3, 1);
-                    Assert.Equal(0L, dialog.Execute(MakeImage(5, 5), out HObject _));
+                    Assert.Equal(-1L, dialog.Execute(MakeImage(5, 5), out HObject _));
                     string[] lines = File.ReadAllLines(Directory.GetCurrentDirectory() + "\\Log\\MorphologicalErrorLog.csv");
                     Assert.Equal(2, lines.Length);
                     Assert.StartsWith("时间,", lines[0]);
