@@ -46,6 +46,7 @@ namespace MELVANIA
             {
                 aaaTestErosion1(hoImage, out hoImageOut, maskWidth + distance, maskHeight + distance, (int)maskShape);
             }
+            tempROI.Dispose();
         }
 
         /// <summary>
@@ -178,6 +179,7 @@ namespace MELVANIA
             {
                 aaaTestDilation1(hoImage, out hoImageOut, maskWidth + distance, maskHeight + distance, (int)maskShape);
             }
+            tempROI.Dispose();
         }
 
         /// <summary>
@@ -202,6 +204,7 @@ namespace MELVANIA
             {
                 aaaTestOpening1(hoImage, out hoImageOut, maskWidth + distance, maskHeight + distance, (int)maskShape);
             }
+            tempROI.Dispose();
         }
 
         /// <summary>
@@ -321,6 +324,7 @@ namespace MELVANIA
             {
                 aaaTestClosing1(hoImage, out hoImageOut, maskWidth + distance, maskHeight + distance, (int)maskShape);
             }
+            tempROI.Dispose();
         }
 
         /// <summary>
