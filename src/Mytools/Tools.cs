@@ -69,29 +69,33 @@ namespace Mytools
             {
                 FileInfo fi = new FileInfo(strPath);
                 CreateAllDirectory(fi.DirectoryName);
-                StreamWriter swy = new StreamWriter(strPath, true);
-                StringBuilder sbt = new StringBuilder();
-                sbt.Append("时间,").Append(strTitle);
-                swy.WriteLine(sbt);
-                swy.Flush();
-                swy.Close();
+                using (StreamWriter swy = new StreamWriter(strPath, true))
+                {
+                    StringBuilder sbt = new StringBuilder();
+                    sbt.Append("时间,").Append(strTitle);
+                    swy.WriteLine(sbt);
+                    swy.Flush();
+                    swy.Close();
+                }
             }
 
-            StreamWriter sw = new StreamWriter(strPath, true);
-            StringBuilder sb = new StringBuilder();
-            sb.Append(GetCurrentTimeAsString()).Append(",").Append(strText);
-            sw.WriteLine(sb);
-            sw.Flush();
-            sw.Close();
+            using (StreamWriter sw = new StreamWriter(strPath, true))
+            {
+                StringBuilder sb = new StringBuilder();
+                sb.Append(GetCurrentTimeAsString()).Append(",").Append(strText);
+                sw.WriteLine(sb);
+                sw.Flush();
+                sw.Close();
+            }
 
 
             FileInfo fiStream = new FileInfo(strPath);
             // The size is checked after appending: past 2,097,152 bytes, "x\Err.csv" is renamed
-            // "x\Err_<timestamp>.csv", with the stamp inserted before the last dot.
+            // "x\Err_<timestamp>.csv", with the stamp inserted before the file name's extension.
             if (fiStream.Exists && fiStream.Length > (2048 * 1024))
             {
                 string strPathTar;   //新文件名
-                int nIndex = strPath.LastIndexOf(".");
+                int nIndex = strPath.Length - Path.GetExtension(strPath).Length;
                 strPathTar = strPath.Substring(0, nIndex) + "_" + GetCurrentTimeAsString() + strPath.Substring(nIndex);
                 fiStream.MoveTo(strPathTar);
             }
