@@ -1,11 +1,11 @@
 /*
  * Applies HALCON gray-value erosion, dilation, opening or closing to an image. Each public
  * grayXShape method turns the ROI tuple into a rotated rectangle with Roi2Region and widens both
- * mask sides by 2*(iterNum-1). It then calls the matching aaaTest method, which restricts the
- * image domain to that rectangle, or its "1" twin, which works on the whole image when no
- * rectangle was built. Both twins map maskShape to a HALCON shape name and return a new image that
- * the caller owns and must dispose. CropInImg copies gray values inside a region from one image
- * into another.
+ * mask sides by 2*(iterNum-1). It then calls the matching grayXInRegion method, which restricts
+ * the image domain to that rectangle, or its grayXOnImage twin, which works on the whole image
+ * when no rectangle was built. Both twins map maskShape to a HALCON shape name and return a new
+ * image that the caller owns and must dispose. CropInImg copies gray values inside a region from
+ * one image into another.
  */
 using HalconDotNet;
 using Mytools;
@@ -40,40 +40,40 @@ namespace MELVANIA
             // Only the rectangle code is positive, so both 0 and -2 fall back to processing the
             // whole image.
             if (result>0){
-                aaaTestErosion(hoImage, tempROI, out hoImageOut, maskWidth + distance, maskHeight + distance, (int)maskShape);
+                grayErosionInRegion(hoImage, tempROI, out hoImageOut, maskWidth + distance, maskHeight + distance, (int)maskShape);
             }
             else
             {
-                aaaTestErosion1(hoImage, out hoImageOut, maskWidth + distance, maskHeight + distance, (int)maskShape);
+                grayErosionOnImage(hoImage, out hoImageOut, maskWidth + distance, maskHeight + distance, (int)maskShape);
             }
             tempROI.Dispose();
         }
 
         /// <summary>
-        /// ho_roi1 becomes the image domain, so the gray-value minimum over the mask is computed
+        /// ho_roi becomes the image domain, so the gray-value minimum over the mask is computed
         /// only for pixels inside the rectangle.
         /// </summary>
-        public void aaaTestErosion(HObject ho_image, HObject ho_roi1, out HObject ho_ImageMin, HTuple hv_maskWidthx, HTuple hv_maskwithy, int maskShape)
+        public void grayErosionInRegion(HObject ho_image, HObject ho_roi, out HObject ho_ImageMin, HTuple hv_maskWidth, HTuple hv_maskHeight, int maskShape)
         {
 
             // ho_ImageMin must be assigned on every path; this empty object is disposed just
             // before the operator assigns the real result.
             HOperatorSet.GenEmptyObj(out ho_ImageMin);
 
-            HTuple hv_morphooooo = new HTuple(); //初始化指定形状
-            hv_morphooooo.Dispose();
+            HTuple hv_shapeName = new HTuple(); //初始化指定形状
+            hv_shapeName.Dispose();
 
             // A code outside 0..2 matches no case and leaves the shape tuple empty.
             switch (maskShape)
             {
                 case (int)morphologicName.octagon:
-                    hv_morphooooo = "octagon";
+                    hv_shapeName = "octagon";
                     break;
                 case (int)morphologicName.rectangle:
-                    hv_morphooooo = "rectangle";
+                    hv_shapeName = "rectangle";
                     break;
                 case (int)morphologicName.rhombus:
-                    hv_morphooooo = "rhombus";
+                    hv_shapeName = "rhombus";
                     break;
                 default:
                     break;
@@ -89,45 +89,45 @@ namespace MELVANIA
             HObject temp;
             HOperatorSet.GenEmptyObj(out temp);
             temp.Dispose();
-            // temp holds the image restricted to ho_roi1; it is disposed only after the operator
+            // temp holds the image restricted to ho_roi; it is disposed only after the operator
             // has produced its own output object.
-            HOperatorSet.ReduceDomain(ho_image, ho_roi1, out temp);
+            HOperatorSet.ReduceDomain(ho_image, ho_roi, out temp);
 
             ho_ImageMin.Dispose();
             // The mask sizes arrive as HTuple through implicit int conversion, so the grown sizes
             // from grayErosionShape pass through unchanged.
-            HOperatorSet.GrayErosionShape(temp, out ho_ImageMin, hv_maskwithy, hv_maskWidthx, hv_morphooooo);
+            HOperatorSet.GrayErosionShape(temp, out ho_ImageMin, hv_maskHeight, hv_maskWidth, hv_shapeName);
 
             backGround.Dispose();
             temp.Dispose();
         }
 
         /// <summary>
-        /// Uses the same shape mapping as aaaTestErosion, but the operator runs on ho_image with
-        /// the domain it already has.
+        /// Uses the same shape mapping as grayErosionInRegion, but the operator runs on ho_image
+        /// with the domain it already has.
         /// </summary>
-        public void aaaTestErosion1(HObject ho_image, 
+        public void grayErosionOnImage(HObject ho_image, 
                                     out HObject ho_ImageMin, 
-                                    HTuple hv_maskWidthx, 
-                                    HTuple hv_maskwithy, 
+                                    HTuple hv_maskWidth, 
+                                    HTuple hv_maskHeight, 
                                     int maskShape)
         {
 
             HOperatorSet.GenEmptyObj(out ho_ImageMin);
 
-            HTuple hv_morphooooo = new HTuple(); //初始化指定形状
-            hv_morphooooo.Dispose();
+            HTuple hv_shapeName = new HTuple(); //初始化指定形状
+            hv_shapeName.Dispose();
 
             switch (maskShape)
             {
                 case (int)morphologicName.octagon:
-                    hv_morphooooo = "octagon";
+                    hv_shapeName = "octagon";
                     break;
                 case (int)morphologicName.rectangle:
-                    hv_morphooooo = "rectangle";
+                    hv_shapeName = "rectangle";
                     break;
                 case (int)morphologicName.rhombus:
-                    hv_morphooooo = "rhombus";
+                    hv_shapeName = "rhombus";
                     break;
                 default:
                     break;
@@ -148,7 +148,7 @@ namespace MELVANIA
 
             // There is no ReduceDomain here, so the operator uses whatever domain ho_image already
             // carries.
-            HOperatorSet.GrayErosionShape(ho_image, out ho_ImageMin, hv_maskwithy, hv_maskWidthx, hv_morphooooo);
+            HOperatorSet.GrayErosionShape(ho_image, out ho_ImageMin, hv_maskHeight, hv_maskWidth, hv_shapeName);
 
             backGround.Dispose();
             temp.Dispose();
@@ -173,11 +173,11 @@ namespace MELVANIA
 
             if (result > 0)
             {
-                aaaTestDilation(hoImage, tempROI, out hoImageOut, maskWidth + distance, maskHeight + distance, (int)maskShape);
+                grayDilationInRegion(hoImage, tempROI, out hoImageOut, maskWidth + distance, maskHeight + distance, (int)maskShape);
             }
             else
             {
-                aaaTestDilation1(hoImage, out hoImageOut, maskWidth + distance, maskHeight + distance, (int)maskShape);
+                grayDilationOnImage(hoImage, out hoImageOut, maskWidth + distance, maskHeight + distance, (int)maskShape);
             }
             tempROI.Dispose();
         }
@@ -198,36 +198,36 @@ namespace MELVANIA
 
             if (result > 0)
             {
-                aaaTestOpening(hoImage, tempROI, out hoImageOut, maskWidth + distance, maskHeight + distance, (int)maskShape);
+                grayOpeningInRegion(hoImage, tempROI, out hoImageOut, maskWidth + distance, maskHeight + distance, (int)maskShape);
             }
             else
             {
-                aaaTestOpening1(hoImage, out hoImageOut, maskWidth + distance, maskHeight + distance, (int)maskShape);
+                grayOpeningOnImage(hoImage, out hoImageOut, maskWidth + distance, maskHeight + distance, (int)maskShape);
             }
             tempROI.Dispose();
         }
 
         /// <summary>
-        /// Runs the opening on the image restricted to ho_roi1, as aaaTestErosion does for erosion.
+        /// Runs the opening on the image restricted to ho_roi, as grayErosionInRegion does for erosion.
         /// </summary>
-        public void aaaTestOpening(HObject ho_image, HObject ho_roi1, out HObject ho_ImageMin, HTuple hv_maskWidthx, HTuple hv_maskwithy, int maskShape)
+        public void grayOpeningInRegion(HObject ho_image, HObject ho_roi, out HObject ho_ImageOpening, HTuple hv_maskWidth, HTuple hv_maskHeight, int maskShape)
         {
 
-            HOperatorSet.GenEmptyObj(out ho_ImageMin);
+            HOperatorSet.GenEmptyObj(out ho_ImageOpening);
 
-            HTuple hv_morphooooo = new HTuple(); //初始化指定形状
-            hv_morphooooo.Dispose();
+            HTuple hv_shapeName = new HTuple(); //初始化指定形状
+            hv_shapeName.Dispose();
 
             switch (maskShape)
             {
                 case (int)morphologicName.octagon:
-                    hv_morphooooo = "octagon";
+                    hv_shapeName = "octagon";
                     break;
                 case (int)morphologicName.rectangle:
-                    hv_morphooooo = "rectangle";
+                    hv_shapeName = "rectangle";
                     break;
                 case (int)morphologicName.rhombus:
-                    hv_morphooooo = "rhombus";
+                    hv_shapeName = "rhombus";
                     break;
                 default:
                     break;
@@ -243,12 +243,12 @@ namespace MELVANIA
             HObject temp;
             HOperatorSet.GenEmptyObj(out temp);
             temp.Dispose();
-            HOperatorSet.ReduceDomain(ho_image, ho_roi1, out temp);
+            HOperatorSet.ReduceDomain(ho_image, ho_roi, out temp);
 
-            ho_ImageMin.Dispose();
+            ho_ImageOpening.Dispose();
             // Erosion and dilation use the same mask size and shape, so the result never exceeds
             // the input gray value at any pixel of the domain.
-            HOperatorSet.GrayOpeningShape(temp, out ho_ImageMin, hv_maskwithy, hv_maskWidthx, hv_morphooooo);
+            HOperatorSet.GrayOpeningShape(temp, out ho_ImageOpening, hv_maskHeight, hv_maskWidth, hv_shapeName);
 
             backGround.Dispose();
             temp.Dispose();
@@ -257,28 +257,28 @@ namespace MELVANIA
         /// <summary>
         /// Whole-image opening, used when Roi2Region built no rectangle.
         /// </summary>
-        public void aaaTestOpening1(HObject ho_image,
-                                    out HObject ho_ImageMin,
-                                    HTuple hv_maskWidthx,
-                                    HTuple hv_maskwithy,
+        public void grayOpeningOnImage(HObject ho_image,
+                                    out HObject ho_ImageOpening,
+                                    HTuple hv_maskWidth,
+                                    HTuple hv_maskHeight,
                                     int maskShape)
         {
 
-            HOperatorSet.GenEmptyObj(out ho_ImageMin);
+            HOperatorSet.GenEmptyObj(out ho_ImageOpening);
 
-            HTuple hv_morphooooo = new HTuple(); //初始化指定形状
-            hv_morphooooo.Dispose();
+            HTuple hv_shapeName = new HTuple(); //初始化指定形状
+            hv_shapeName.Dispose();
 
             switch (maskShape)
             {
                 case (int)morphologicName.octagon:
-                    hv_morphooooo = "octagon";
+                    hv_shapeName = "octagon";
                     break;
                 case (int)morphologicName.rectangle:
-                    hv_morphooooo = "rectangle";
+                    hv_shapeName = "rectangle";
                     break;
                 case (int)morphologicName.rhombus:
-                    hv_morphooooo = "rhombus";
+                    hv_shapeName = "rhombus";
                     break;
                 default:
                     break;
@@ -295,9 +295,9 @@ namespace MELVANIA
             HOperatorSet.GenEmptyObj(out temp);
 
             temp.Dispose();
-            ho_ImageMin.Dispose();
+            ho_ImageOpening.Dispose();
 
-            HOperatorSet.GrayOpeningShape(ho_image, out ho_ImageMin, hv_maskwithy, hv_maskWidthx, hv_morphooooo);
+            HOperatorSet.GrayOpeningShape(ho_image, out ho_ImageOpening, hv_maskHeight, hv_maskWidth, hv_shapeName);
 
             backGround.Dispose();
             temp.Dispose();
@@ -318,36 +318,36 @@ namespace MELVANIA
 
             if (result > 0)
             {
-                aaaTestClosing(hoImage, tempROI, out hoImageOut, maskWidth + distance, maskHeight + distance, (int)maskShape);
+                grayClosingInRegion(hoImage, tempROI, out hoImageOut, maskWidth + distance, maskHeight + distance, (int)maskShape);
             }
             else
             {
-                aaaTestClosing1(hoImage, out hoImageOut, maskWidth + distance, maskHeight + distance, (int)maskShape);
+                grayClosingOnImage(hoImage, out hoImageOut, maskWidth + distance, maskHeight + distance, (int)maskShape);
             }
             tempROI.Dispose();
         }
 
         /// <summary>
-        /// Runs the closing only on the pixels inside ho_roi1.
+        /// Runs the closing only on the pixels inside ho_roi.
         /// </summary>
-        public void aaaTestClosing(HObject ho_image, HObject ho_roi1, out HObject ho_ImageMin, HTuple hv_maskWidthx, HTuple hv_maskwithy, int maskShape)
+        public void grayClosingInRegion(HObject ho_image, HObject ho_roi, out HObject ho_ImageClosing, HTuple hv_maskWidth, HTuple hv_maskHeight, int maskShape)
         {
 
-            HOperatorSet.GenEmptyObj(out ho_ImageMin);
+            HOperatorSet.GenEmptyObj(out ho_ImageClosing);
 
-            HTuple hv_morphooooo = new HTuple(); //初始化指定形状
-            hv_morphooooo.Dispose();
+            HTuple hv_shapeName = new HTuple(); //初始化指定形状
+            hv_shapeName.Dispose();
 
             switch (maskShape)
             {
                 case (int)morphologicName.octagon:
-                    hv_morphooooo = "octagon";
+                    hv_shapeName = "octagon";
                     break;
                 case (int)morphologicName.rectangle:
-                    hv_morphooooo = "rectangle";
+                    hv_shapeName = "rectangle";
                     break;
                 case (int)morphologicName.rhombus:
-                    hv_morphooooo = "rhombus";
+                    hv_shapeName = "rhombus";
                     break;
                 default:
                     break;
@@ -363,12 +363,12 @@ namespace MELVANIA
             HObject temp;
             HOperatorSet.GenEmptyObj(out temp);
             temp.Dispose();
-            HOperatorSet.ReduceDomain(ho_image, ho_roi1, out temp);
+            HOperatorSet.ReduceDomain(ho_image, ho_roi, out temp);
 
-            ho_ImageMin.Dispose();
+            ho_ImageClosing.Dispose();
             // Closing never lowers a gray value: every output pixel in the domain is at least its
             // input value.
-            HOperatorSet.GrayClosingShape(temp, out ho_ImageMin, hv_maskwithy, hv_maskWidthx, hv_morphooooo);
+            HOperatorSet.GrayClosingShape(temp, out ho_ImageClosing, hv_maskHeight, hv_maskWidth, hv_shapeName);
 
             backGround.Dispose();
             temp.Dispose();
@@ -377,28 +377,28 @@ namespace MELVANIA
         /// <summary>
         /// Whole-image closing, used when no rectangle was built.
         /// </summary>
-        public void aaaTestClosing1(HObject ho_image,
-                                    out HObject ho_ImageMin,
-                                    HTuple hv_maskWidthx,
-                                    HTuple hv_maskwithy,
+        public void grayClosingOnImage(HObject ho_image,
+                                    out HObject ho_ImageClosing,
+                                    HTuple hv_maskWidth,
+                                    HTuple hv_maskHeight,
                                     int maskShape)
         {
 
-            HOperatorSet.GenEmptyObj(out ho_ImageMin);
+            HOperatorSet.GenEmptyObj(out ho_ImageClosing);
 
-            HTuple hv_morphooooo = new HTuple(); //初始化指定形状
-            hv_morphooooo.Dispose();
+            HTuple hv_shapeName = new HTuple(); //初始化指定形状
+            hv_shapeName.Dispose();
 
             switch (maskShape)
             {
                 case (int)morphologicName.octagon:
-                    hv_morphooooo = "octagon";
+                    hv_shapeName = "octagon";
                     break;
                 case (int)morphologicName.rectangle:
-                    hv_morphooooo = "rectangle";
+                    hv_shapeName = "rectangle";
                     break;
                 case (int)morphologicName.rhombus:
-                    hv_morphooooo = "rhombus";
+                    hv_shapeName = "rhombus";
                     break;
                 default:
                     break;
@@ -415,36 +415,36 @@ namespace MELVANIA
             HOperatorSet.GenEmptyObj(out temp);
 
             temp.Dispose();
-            ho_ImageMin.Dispose();
+            ho_ImageClosing.Dispose();
 
-            HOperatorSet.GrayClosingShape(ho_image, out ho_ImageMin, hv_maskwithy, hv_maskWidthx, hv_morphooooo);
+            HOperatorSet.GrayClosingShape(ho_image, out ho_ImageClosing, hv_maskHeight, hv_maskWidth, hv_shapeName);
 
             backGround.Dispose();
             temp.Dispose();
         }
 
         /// <summary>
-        /// Maximum filter restricted to ho_roi1, called by grayDilationShape when Roi2Region
+        /// Maximum filter restricted to ho_roi, called by grayDilationShape when Roi2Region
         /// returns 1.
         /// </summary>
-        public void aaaTestDilation(HObject ho_image, HObject ho_roi1, out HObject ho_ImageMin, HTuple hv_maskWidthx, HTuple hv_maskwithy, int maskShape)
+        public void grayDilationInRegion(HObject ho_image, HObject ho_roi, out HObject ho_ImageMax, HTuple hv_maskWidth, HTuple hv_maskHeight, int maskShape)
         {
 
-            HOperatorSet.GenEmptyObj(out ho_ImageMin);
+            HOperatorSet.GenEmptyObj(out ho_ImageMax);
 
-            HTuple hv_morphooooo = new HTuple(); //初始化指定形状
-            hv_morphooooo.Dispose();
+            HTuple hv_shapeName = new HTuple(); //初始化指定形状
+            hv_shapeName.Dispose();
 
             switch (maskShape)
             {
                 case (int)morphologicName.octagon:
-                    hv_morphooooo = "octagon";
+                    hv_shapeName = "octagon";
                     break;
                 case (int)morphologicName.rectangle:
-                    hv_morphooooo = "rectangle";
+                    hv_shapeName = "rectangle";
                     break;
                 case (int)morphologicName.rhombus:
-                    hv_morphooooo = "rhombus";
+                    hv_shapeName = "rhombus";
                     break;
                 default:
                     break;
@@ -460,12 +460,12 @@ namespace MELVANIA
             HObject temp;
             HOperatorSet.GenEmptyObj(out temp);
             temp.Dispose();
-            HOperatorSet.ReduceDomain(ho_image, ho_roi1, out temp);
+            HOperatorSet.ReduceDomain(ho_image, ho_roi, out temp);
 
-            ho_ImageMin.Dispose();
+            ho_ImageMax.Dispose();
             // Each output pixel takes the maximum gray value under the mask, so bright areas grow
             // by about half the mask size on each side.
-            HOperatorSet.GrayDilationShape(temp, out ho_ImageMin, hv_maskwithy, hv_maskWidthx, hv_morphooooo);
+            HOperatorSet.GrayDilationShape(temp, out ho_ImageMax, hv_maskHeight, hv_maskWidth, hv_shapeName);
 
             backGround.Dispose();
             temp.Dispose();
@@ -474,28 +474,28 @@ namespace MELVANIA
         /// <summary>
         /// Whole-image maximum filter, the fallback when the ROI is empty or not a rectangle.
         /// </summary>
-        public void aaaTestDilation1(HObject ho_image,
-                            out HObject ho_ImageMin,
-                            HTuple hv_maskWidthx,
-                            HTuple hv_maskwithy,
+        public void grayDilationOnImage(HObject ho_image,
+                            out HObject ho_ImageMax,
+                            HTuple hv_maskWidth,
+                            HTuple hv_maskHeight,
                             int maskShape)
         {
 
-            HOperatorSet.GenEmptyObj(out ho_ImageMin);
+            HOperatorSet.GenEmptyObj(out ho_ImageMax);
 
-            HTuple hv_morphooooo = new HTuple(); //初始化指定形状
-            hv_morphooooo.Dispose();
+            HTuple hv_shapeName = new HTuple(); //初始化指定形状
+            hv_shapeName.Dispose();
 
             switch (maskShape)
             {
                 case (int)morphologicName.octagon:
-                    hv_morphooooo = "octagon";
+                    hv_shapeName = "octagon";
                     break;
                 case (int)morphologicName.rectangle:
-                    hv_morphooooo = "rectangle";
+                    hv_shapeName = "rectangle";
                     break;
                 case (int)morphologicName.rhombus:
-                    hv_morphooooo = "rhombus";
+                    hv_shapeName = "rhombus";
                     break;
                 default:
                     break;
@@ -512,9 +512,9 @@ namespace MELVANIA
             HOperatorSet.GenEmptyObj(out temp);
 
             temp.Dispose();
-            ho_ImageMin.Dispose();
+            ho_ImageMax.Dispose();
 
-            HOperatorSet.GrayDilationShape(ho_image, out ho_ImageMin, hv_maskwithy, hv_maskWidthx, hv_morphooooo);
+            HOperatorSet.GrayDilationShape(ho_image, out ho_ImageMax, hv_maskHeight, hv_maskWidth, hv_shapeName);
 
             backGround.Dispose();
             temp.Dispose();
@@ -550,25 +550,25 @@ namespace MELVANIA
 
 
         // Procedures 
-        private void CropInImg(HRegion tetregion, HObject hoImage, ref HObject reHoImg)
+        private void CropInImg(HRegion region, HObject hoImage, ref HObject reHoImg)
         {
-            // Pastes reHoImg's gray values at every point of tetregion into hoImage, changing
+            // Pastes reHoImg's gray values at every point of region into hoImage, changing
             // hoImage in place, then replaces reHoImg with a fresh copy of the result; both images
             // must contain every point of the region.
-            HTuple r = new HTuple(), o = new HTuple(), grd = new HTuple();
-            r.Dispose();
-            o.Dispose();
-            HOperatorSet.GetRegionPoints(tetregion, out r, out o);
-            grd.Dispose();
-            HOperatorSet.GetGrayval(reHoImg, r, o, out grd);
-            HOperatorSet.SetGrayval(hoImage, r, o, grd);
+            HTuple rows = new HTuple(), columns = new HTuple(), grayval = new HTuple();
+            rows.Dispose();
+            columns.Dispose();
+            HOperatorSet.GetRegionPoints(region, out rows, out columns);
+            grayval.Dispose();
+            HOperatorSet.GetGrayval(reHoImg, rows, columns, out grayval);
+            HOperatorSet.SetGrayval(hoImage, rows, columns, grayval);
             // The caller's reHoImg is disposed before it is reassigned through ref, so any other
             // reference to that object can no longer be used.
             reHoImg.Dispose();
             HOperatorSet.CopyImage(hoImage, out reHoImg);
-            grd.Dispose();
-            r.Dispose();
-            o.Dispose();
+            grayval.Dispose();
+            rows.Dispose();
+            columns.Dispose();
         }
     }
 }
