@@ -40,11 +40,11 @@ namespace MELVANIA
             // Only the rectangle code is positive, so both 0 and -2 fall back to processing the
             // whole image.
             if (result>0){
-                grayErosionInRegion(hoImage, tempROI, out hoImageOut, maskWidth + distance, maskHeight + distance, (int)maskShape);
+                grayErosionInRegion(hoImage, tempROI, out hoImageOut, maskWidth + distance, maskHeight + distance, maskShape);
             }
             else
             {
-                grayErosionOnImage(hoImage, out hoImageOut, maskWidth + distance, maskHeight + distance, (int)maskShape);
+                grayErosionOnImage(hoImage, out hoImageOut, maskWidth + distance, maskHeight + distance, maskShape);
             }
             tempROI.Dispose();
         }
@@ -140,10 +140,6 @@ namespace MELVANIA
             backGround.Dispose();
             HOperatorSet.GetDomain(ho_image, out backGround);
 
-            HObject temp;
-            HOperatorSet.GenEmptyObj(out temp);
-
-            temp.Dispose();
             ho_ImageMin.Dispose();
 
             // There is no ReduceDomain here, so the operator uses whatever domain ho_image already
@@ -151,7 +147,6 @@ namespace MELVANIA
             HOperatorSet.GrayErosionShape(ho_image, out ho_ImageMin, hv_maskHeight, hv_maskWidth, hv_shapeName);
 
             backGround.Dispose();
-            temp.Dispose();
         }
 
         /// <summary>
@@ -173,11 +168,11 @@ namespace MELVANIA
 
             if (result > 0)
             {
-                grayDilationInRegion(hoImage, tempROI, out hoImageOut, maskWidth + distance, maskHeight + distance, (int)maskShape);
+                grayDilationInRegion(hoImage, tempROI, out hoImageOut, maskWidth + distance, maskHeight + distance, maskShape);
             }
             else
             {
-                grayDilationOnImage(hoImage, out hoImageOut, maskWidth + distance, maskHeight + distance, (int)maskShape);
+                grayDilationOnImage(hoImage, out hoImageOut, maskWidth + distance, maskHeight + distance, maskShape);
             }
             tempROI.Dispose();
         }
@@ -198,11 +193,11 @@ namespace MELVANIA
 
             if (result > 0)
             {
-                grayOpeningInRegion(hoImage, tempROI, out hoImageOut, maskWidth + distance, maskHeight + distance, (int)maskShape);
+                grayOpeningInRegion(hoImage, tempROI, out hoImageOut, maskWidth + distance, maskHeight + distance, maskShape);
             }
             else
             {
-                grayOpeningOnImage(hoImage, out hoImageOut, maskWidth + distance, maskHeight + distance, (int)maskShape);
+                grayOpeningOnImage(hoImage, out hoImageOut, maskWidth + distance, maskHeight + distance, maskShape);
             }
             tempROI.Dispose();
         }
@@ -291,16 +286,11 @@ namespace MELVANIA
             backGround.Dispose();
             HOperatorSet.GetDomain(ho_image, out backGround);
 
-            HObject temp;
-            HOperatorSet.GenEmptyObj(out temp);
-
-            temp.Dispose();
             ho_ImageOpening.Dispose();
 
             HOperatorSet.GrayOpeningShape(ho_image, out ho_ImageOpening, hv_maskHeight, hv_maskWidth, hv_shapeName);
 
             backGround.Dispose();
-            temp.Dispose();
         }
 
         /// <summary>
@@ -318,11 +308,11 @@ namespace MELVANIA
 
             if (result > 0)
             {
-                grayClosingInRegion(hoImage, tempROI, out hoImageOut, maskWidth + distance, maskHeight + distance, (int)maskShape);
+                grayClosingInRegion(hoImage, tempROI, out hoImageOut, maskWidth + distance, maskHeight + distance, maskShape);
             }
             else
             {
-                grayClosingOnImage(hoImage, out hoImageOut, maskWidth + distance, maskHeight + distance, (int)maskShape);
+                grayClosingOnImage(hoImage, out hoImageOut, maskWidth + distance, maskHeight + distance, maskShape);
             }
             tempROI.Dispose();
         }
@@ -411,16 +401,11 @@ namespace MELVANIA
             backGround.Dispose();
             HOperatorSet.GetDomain(ho_image, out backGround);
 
-            HObject temp;
-            HOperatorSet.GenEmptyObj(out temp);
-
-            temp.Dispose();
             ho_ImageClosing.Dispose();
 
             HOperatorSet.GrayClosingShape(ho_image, out ho_ImageClosing, hv_maskHeight, hv_maskWidth, hv_shapeName);
 
             backGround.Dispose();
-            temp.Dispose();
         }
 
         /// <summary>
@@ -508,16 +493,11 @@ namespace MELVANIA
             backGround.Dispose();
             HOperatorSet.GetDomain(ho_image, out backGround);
 
-            HObject temp;
-            HOperatorSet.GenEmptyObj(out temp);
-
-            temp.Dispose();
             ho_ImageMax.Dispose();
 
             HOperatorSet.GrayDilationShape(ho_image, out ho_ImageMax, hv_maskHeight, hv_maskWidth, hv_shapeName);
 
             backGround.Dispose();
-            temp.Dispose();
         }
 
         /// <summary>
@@ -527,10 +507,9 @@ namespace MELVANIA
         /// </summary>
         private int Roi2Region(HTuple roi,out HRegion tempRegion)
         {
-            HRegion t = new HRegion();
             // tempRegion is assigned before any check, so even the error returns hand back an
             // HRegion, just one in which no region was generated.
-            tempRegion = t;
+            tempRegion = new HRegion();
             if (roi.Length < 1)
             {
                 // An empty tuple returns -2, which callers treat the same as 0: no ROI.

@@ -57,7 +57,7 @@ namespace Mytools
         /// </summary>
         public string GetCurrentTimeAsString()
         {
-            return String.Format("{0}", DateTime.Now.ToString("yyyy_MM_dd_HH_mm_ss_fff"));
+            return DateTime.Now.ToString("yyyy_MM_dd_HH_mm_ss_fff");
         }
 
 
