@@ -85,9 +85,9 @@ namespace MELVANIA
             this.KernelTypeD.Add(0, "rectangle");
             this.KernelTypeD.Add(1, "octagon");
             this.KernelTypeD.Add(2, "rhombus");
-            this.numericUpDownW.Value = (decimal)this.KernelW;
-            this.numericUpDownH.Value = (decimal)this.KernelH;
-            this.numericUpDown1.Value = (decimal)this.IterNum;
+            this.numericUpDownW.Value = this.KernelW;
+            this.numericUpDownH.Value = this.KernelH;
+            this.numericUpDown1.Value = this.IterNum;
             HOperatorSet.GenEmptyObj(out this.hoImage);
             HOperatorSet.GenEmptyObj(out this.hoImageBackup);
             this.mROIArray = new HTuple();
@@ -123,7 +123,7 @@ namespace MELVANIA
                 return -2L;
             }
             Tools tools = new Tools();
-            HTuple hTuple = null;
+            HTuple errorTuple;
             long result = 0L;
             try
             {
@@ -148,10 +148,8 @@ namespace MELVANIA
             }
             catch (HalconException halconException)
             {
-                halconException.ToHTuple(out hTuple);
-                int num = hTuple[0].I;
-                string text = hTuple[1].S;
-                tools.ErrorLog(text);
+                halconException.ToHTuple(out errorTuple);
+                tools.ErrorLog(errorTuple[1].S);
                 result = -1L;
             }
             Image.Dispose();
@@ -201,11 +199,10 @@ namespace MELVANIA
 
         protected override void WndProc(ref Message m)
         {
-            int msg = m.Msg;
             base.WndProc(ref m);
         }
 
-        private void CHMorpholohical_Load(object sender, EventArgs e)
+        private void SciMorphologicalOpDlg_Load(object sender, EventArgs e)
         {
             this.pictureBox1.Controls.Add(this.m_pictureBox);
             this.m_pictureBox.Width = this.pictureBox1.Width;
@@ -225,7 +222,6 @@ namespace MELVANIA
             if (this.mROIArray.Length > 5 && (int)this.mROIArray[0] == 1)
             {
                 SciPointX sciPointXClass = new SciPointX();
-                SciPointX pt = new SciPointX();
                 sciPointXClass.x = (double)this.mROIArray[1];
                 sciPointXClass.y = (double)this.mROIArray[2];
                 this.m_ROI.GenRect2(sciPointXClass, (double)this.mROIArray[3], (double)this.mROIArray[4], (double)this.mROIArray[5]);
@@ -275,14 +271,11 @@ namespace MELVANIA
 
         private void showImg()
         {
-            HTuple hTuple = new HTuple();
-            HTuple hTuple2 = new HTuple();
-            HTuple hTuple3 = new HTuple();
-            HTuple hTuple4 = new HTuple();
-            HOperatorSet.GetImagePointer1(this.hoImage, out hTuple, out hTuple2, out hTuple3, out hTuple4);
+            HTuple pointer, type, width, height;
+            HOperatorSet.GetImagePointer1(this.hoImage, out pointer, out type, out width, out height);
             SciImageOperationX sciImageOperationXClass = new SciImageOperationX();
             SciImageX image = this.sciImage;
-            sciImageOperationXClass.ImageConvert((long)hTuple, ref image, (int)hTuple4, (int)hTuple3, 8, 1);
+            sciImageOperationXClass.ImageConvert((long)pointer, ref image, (int)height, (int)width, 8, 1);
         }
 
         private void selectMorhFunction_SelectedIndexChanged(object sender, EventArgs e)
@@ -326,18 +319,15 @@ namespace MELVANIA
         private void button2_Click(object sender, EventArgs e)
         {
             this.sciRoiGet();
-            HObject hObject = new HObject();
             this.hoImage.Dispose();
             HOperatorSet.CopyImage(this.hoImageBackup, out this.hoImage);
-            HOperatorSet.GenEmptyObj(out hObject);
-            hObject.Dispose();
-            hObject = this.hoImage.Clone();
+            HObject inputImage = this.hoImage.Clone();
             this.hoImage.Dispose();
-            if (this.Execute(hObject, out this.hoImage) != 0L)
+            if (this.Execute(inputImage, out this.hoImage) != 0L)
             {
                 HOperatorSet.CopyImage(this.hoImageBackup, out this.hoImage);
             }
-            hObject.Dispose();
+            inputImage.Dispose();
             this.showImg();
             axSciImageWndX1.SciDisplayImage(this.sciImage);
             this.sciDrawROi();
@@ -511,7 +501,7 @@ namespace MELVANIA
             base.Name = "SciMorphologicalOpDlg";
             this.Text = "SciMorphologicalOpDlg";
             base.FormClosing += new FormClosingEventHandler(SciMorphologicalOpDlg_FormClosing);
-            base.Load += new EventHandler(CHMorpholohical_Load);
+            base.Load += new EventHandler(SciMorphologicalOpDlg_Load);
             ((ISupportInitialize)this.numericUpDownW).EndInit();
             ((ISupportInitialize)this.numericUpDownH).EndInit();
             ((ISupportInitialize)this.numericUpDown1).EndInit();
